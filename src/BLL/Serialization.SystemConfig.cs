@@ -36,6 +36,18 @@ namespace EbbinghausWord.BLL
         //艾宾浩斯记忆点（以已记住单词为基准的时间间隔）
         private static readonly List<TimeSpan> _forgetTimePoint;
 
+        //语音文件夹
+        private static readonly string _voiceFilePath;
+
+        //分数文件
+        private static readonly string _scoreFileName;
+
+        //各记忆程度的得分权重（与艾宾浩斯记忆点一一对应）
+        private static readonly List<double> _scoreRatio;
+
+        //满分
+        private static readonly int _totalScore;
+
 
         public static string BackupFileName
         {
@@ -104,6 +116,38 @@ namespace EbbinghausWord.BLL
             }
         }
 
+        public static string VoiceFilePath
+        {
+            get
+            {
+                return _voiceFilePath;
+            }
+        }
+
+        public static string ScoreFileName
+        {
+            get
+            {
+                return _scoreFileName;
+            }
+        }
+
+        public static List<double> ScoreRatio
+        {
+            get
+            {
+                return _scoreRatio;
+            }
+        }
+
+        public static int TotalScore
+        {
+            get
+            {
+                return _totalScore;
+            }
+        }
+
         public static string Version
         {
             get
@@ -130,6 +174,16 @@ namespace EbbinghausWord.BLL
             _queueFileName = "queue.dat";
 
             _userConfigFileName = "userconfig.dat";
+
+            _voiceFilePath = "voice";
+
+            _scoreFileName = "score.dat";
+
+            // Item i weighs a word at level i in the score, so it has one item per ForgetTimePoint
+            // level: 0.1 at level 0, rising to 1 at the last level.
+            _scoreRatio = new List<double>() { 0.1, 0.2, 0.3, 0.4, 0.5, 0.6, 0.7, 0.8, 0.9, 1 };
+
+            _totalScore = 100;
 
             // Item i is the wait after a word's last recall before level i is due again. Level 0
             // is due at once, and level 1 after 10 minutes. The 10000-day last item stands for a

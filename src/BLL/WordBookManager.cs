@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
 using EbbinghausWord.Entities;
 
 namespace EbbinghausWord.BLL
@@ -160,6 +158,31 @@ namespace EbbinghausWord.BLL
         }
 
         public static bool IsNeedReflesh { get; set; }
+
+        /// <summary>
+        /// The words that have been put in the word book.
+        /// </summary>
+        public static List<WordEntity> GetWordsInWordbook()
+        {
+            return WordBook.Where(x => x.IsInTheWordBook).ToList();
+        }
+
+        /// <summary>
+        /// Words in the book at the last level, where ReviewManager marks a word Remembered; the
+        /// level is stored and the status is not, so the level decides.
+        /// </summary>
+        public static List<WordEntity> GetAchievementWords()
+        {
+            return GetWordsInWordbook().Where(x => x.RememberLevel + 1 == SystemConfig.ForgetTimePoint.Count).ToList();
+        }
+
+        /// <summary>
+        /// Words in the book that have not reached the last level.
+        /// </summary>
+        public static List<WordEntity> GetLearningWords()
+        {
+            return GetWordsInWordbook().Where(x => x.RememberLevel + 1 < SystemConfig.ForgetTimePoint.Count).ToList();
+        }
 
         private static bool IsHaveWordInWordBook()
         {

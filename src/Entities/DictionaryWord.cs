@@ -1,6 +1,3 @@
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
-
 namespace EbbinghausWord.Entities
 {
     /// <summary>
