@@ -18,6 +18,7 @@ namespace EbbinghausWord.BLL
         public static void ResotreWorkbook()
         {
             WordBookManager.WordBook = StoreManager.OpenFile(SystemConfig.BackupFileName);
+            WordQueueManager.InitQueue();
             StoreManager.SaveUserWordbook();
             WordBookManager.IsNeedReflesh = true;
         }
