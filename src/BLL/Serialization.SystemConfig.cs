@@ -152,7 +152,7 @@ namespace EbbinghausWord.BLL
         {
             get
             {
-                return Assembly.GetExecutingAssembly().FullName.Split(',')[1].Substring("Version=".Length);
+                return Assembly.GetExecutingAssembly().FullName.Split(',')[1].Substring(" Version=".Length);
             }
         }
 
