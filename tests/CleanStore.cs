@@ -30,13 +30,11 @@ namespace EbbinghausWord.Tests
         }
 
         /// <summary>
-        /// Saves a word book of every dictionary word, in the book since the given time, at level 0.
+        /// Saves a word book made by hand, one entity for each dictionary word.
         /// </summary>
-        protected static void SaveBook(DateTime started)
+        protected static void SaveBook(Func<string, WordEntity> word)
         {
-            DictionaryManager.GetWordDictionary().Keys
-                .Select(x => new WordEntity { English = x, IsInTheWordBook = true, StartRemeberingDateTime = started })
-                .SaveUserWordBookFile(SystemConfig.UserWordkBookFileName);
+            DictionaryManager.GetWordDictionary().Keys.Select(word).SaveUserWordBookFile(SystemConfig.UserWordkBookFileName);
         }
     }
 }

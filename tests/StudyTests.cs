@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using EbbinghausWord.BLL;
+using EbbinghausWord.Entities;
 using WindowsPhone;
 using Xunit;
 
@@ -56,7 +57,7 @@ namespace EbbinghausWord.Tests
         [Fact]
         public void FailuresShowTheAppsMessagesAndTheAppGoesOn()
         {
-            SaveBook(DateTime.Now);
+            SaveBook(x => new WordEntity { English = x, IsInTheWordBook = true, StartRemeberingDateTime = DateTime.Now });
 
             var steps = Phone.Run(new App(), "open /Pages/Nope.xaml\ntap 显示释义\ntap 忘记\ntap 记住").Split("> ");
 
