@@ -38,7 +38,7 @@ namespace EbbinghausWord.BLL
             // File names come back without the folder; cutting the last four characters strips
             // ".mp3", so "apple.mp3" becomes "apple".
             _haveDownloadVoiceWords =
-                _isolatedStorageFile.GetFileNames(@"voice\*.mp3").Select(x => x.Substring(0, x.Length - 4)).ToList();
+                _isolatedStorageFile.GetFileNames(SystemConfig.VoiceFilePath + "/*.mp3").Select(x => x.Substring(0, x.Length - 4)).ToList();
         }
 
 
@@ -134,8 +134,11 @@ namespace EbbinghausWord.BLL
             string english = e.UserState.ToString();
             try
             {
-                Stream webData = e.Result;
-                long count = e.Result.Length;
+                // The response is buffered first: a network stream has no Length.
+                Stream webData = new MemoryStream();
+                e.Result.CopyTo(webData);
+                webData.Position = 0;
+                long count = webData.Length;
                 byte[] buffer = new byte[count];
                 using (var file = _isolatedStorageFile.OpenFile(CreateFilePath(english), FileMode.Create,
                     FileAccess.ReadWrite))
