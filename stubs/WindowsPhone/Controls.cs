@@ -146,7 +146,7 @@ namespace Microsoft.Phone.Controls
             var view = XamlReader.Read(assembly, source.OriginalString.Split('?')[0].TrimStart('/'));
             if (view == null)
             {
-                var failed = new NavigationFailedEventArgs(source, new InvalidOperationException("No page at " + source));
+                var failed = new NavigationFailedEventArgs(new InvalidOperationException("No page at " + source));
                 if (NavigationFailed != null) NavigationFailed(this, failed);
                 if (!failed.Handled) throw failed.Exception;
                 return false;
@@ -174,7 +174,7 @@ namespace Microsoft.Phone.Controls
             page.Parent = this;
             CurrentSource = source;
             page.NavigationService = new NavigationService(this);
-            var e = new NavigationEventArgs(page, source);
+            var e = new NavigationEventArgs();
             page.RaiseNavigatedTo(e);
             if (Navigated != null) Navigated(this, e);
             page.RaiseLoaded(true);
