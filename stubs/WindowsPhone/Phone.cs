@@ -159,7 +159,7 @@ namespace WindowsPhone
                 IsRunning = false;
             }
             Show();
-            while (IsRunning && Dispatcher.Phone.Pump(100))
+            while (IsRunning && Dispatcher.Phone.Pump(200))
             {
                 Show();
             }
