@@ -8,6 +8,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
@@ -50,7 +51,7 @@ namespace WindowsPhone
             var type = TypeOf(e.Name);
             if (type == typeof(DataTemplate))
             {
-                return new DataTemplate(new XamlReader(null, new List<ResourceDictionary>(_scopes)), First(e));
+                return new DataTemplate(new XamlReader(null, new List<ResourceDictionary>(_scopes)), e.Elements().FirstOrDefault());
             }
             if (type == null)
             {
@@ -59,12 +60,6 @@ namespace WindowsPhone
             var o = Activator.CreateInstance(type);
             Fill(o, e);
             return o;
-        }
-
-        private static XElement First(XElement e)
-        {
-            foreach (var child in e.Elements()) return child;
-            return null;
         }
 
         private void Fill(object o, XElement e)
