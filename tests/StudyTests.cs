@@ -58,13 +58,19 @@ namespace EbbinghausWord.Tests
         public void FailuresShowTheAppsMessagesAndTheAppGoesOn()
         {
             SaveBook(x => new WordEntity { English = x, IsInTheWordBook = true, StartRemeberingDateTime = DateTime.Now });
+            // A score line without its comma makes the score page throw as it opens.
+            using (var writer = new StreamWriter(Store.OpenFile(SystemConfig.ScoreFileName, FileMode.Create)))
+            {
+                writer.WriteLine("broken");
+            }
 
-            var steps = Phone.Run(new App(), "open /Pages/Nope.xaml\ntap 显示释义\ntap 忘记\ntap 记住").Split("> ");
+            var steps = Phone.Run(new App(), "open /Pages/Nope.xaml\ntap 显示释义\ntap 忘记\ntap 记住\nopen /Pages/ScorePage.xaml").Split("> ");
 
             Assert.Contains("[MessageBox] 目前没有要学习的单词", steps[0]);
             Assert.Contains("[MessageBox] 导航故障，请您退出应用后重试。", steps[1]);
-            Assert.Contains("[MessageBox] 意外故障，请您退出应用后重试。", steps[3]);
+            Assert.Contains("[MessageBox] 当前没有需要记忆的单词", steps[3]);
             Assert.Contains("[MessageBox] 当前没有需要记忆的单词", steps[4]);
+            Assert.Contains("[MessageBox] 意外故障，请您退出应用后重试。\n---- /Pages/ReviewWordPage.xaml", steps[5]);
         }
     }
 }

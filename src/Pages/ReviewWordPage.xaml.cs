@@ -48,10 +48,16 @@ namespace EbbinghausWord.Pages
         }
 
         /// <summary>
-        /// No null guard here; RorgetWord throws on an empty queue.
+        /// RorgetWord throws on an empty queue, so with no current word nothing is forgotten; the
+        /// word goes back in the queue, so another word always follows.
         /// </summary>
         private void ForgetWordButton_Click(object sender, RoutedEventArgs e)
         {
+            if (_currentWord == null)
+            {
+                MessageBox.Show("当前没有需要记忆的单词");
+                return;
+            }
             _currentWord = WordBookManager.RorgetWord();
             ShowWord();
         }
