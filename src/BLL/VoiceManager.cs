@@ -25,9 +25,12 @@ namespace EbbinghausWord.BLL
         static int _downloadIndex = 0;
         /// <summary>
         /// Counts distinct words ignoring case, so with duplicates it can be smaller than
-        /// WordBook.Count, yet the bulk download indexes WordBook by position up to this count.
+        /// WordBook.Count; it is counted on each read, so it follows the current word book.
         /// </summary>
-        private static int _wordCount = WordBookManager.WordBook.GroupBy(x => x.English.ToLower()).Count();
+        private static int _wordCount
+        {
+            get { return WordBookManager.WordBook.GroupBy(x => x.English.ToLower()).Count(); }
+        }
 
         public VoiceManager()
         {
@@ -136,7 +139,10 @@ namespace EbbinghausWord.BLL
             {
                 // The response is buffered first: a network stream has no Length.
                 Stream webData = new MemoryStream();
-                e.Result.CopyTo(webData);
+                using (var result = e.Result)
+                {
+                    result.CopyTo(webData);
+                }
                 webData.Position = 0;
                 long count = webData.Length;
                 byte[] buffer = new byte[count];
@@ -176,6 +182,8 @@ namespace EbbinghausWord.BLL
 
         private bool _isBreakDownload;
 
+        private Thread _downloadThread;
+
         /// <summary>
         /// Runs on a worker thread and fetches one word at a time, waiting on resetEvent for each.
         /// </summary>
@@ -203,9 +211,16 @@ namespace EbbinghausWord.BLL
 
             while (true)
             {
-                // Reaching the total raises the completion event with null args; stopping early
-                // does not raise it.
-                if (_downloadIndex >= _wordCount)
+                // A worker left from an earlier start ends here, so only the latest one moves the
+                // shared index.
+                if (Thread.CurrentThread != _downloadThread)
+                {
+                    break;
+                }
+
+                // Reaching the end of the word book raises the completion event with null args;
+                // stopping early does not raise it.
+                if (_downloadIndex >= WordBookManager.WordBook.Count)
                 {
                     if (this.MultiDownloadVoiceCompleted != null)
                     {
@@ -232,11 +247,14 @@ namespace EbbinghausWord.BLL
 
         public void StartDownloadVoice()
         {
+            // The new worker is made current before the flag is cleared, so a stopped worker
+            // still waiting on its word ends instead of carrying on beside it.
+            var thread = new Thread(DownloadVoice);
+            _downloadThread = thread;
             // Clearing the flag and index first lets a stopped download be restarted from the
             // first word.
             this._isBreakDownload = false;
             _downloadIndex = 0;
-            var thread = new Thread(DownloadVoice);
             thread.Start();
         }
 
