@@ -48,8 +48,8 @@ namespace EbbinghausWord.Pages
         }
 
         /// <summary>
-        /// RorgetWord throws on an empty queue, so with no current word nothing is forgotten; the
-        /// word goes back in the queue, so another word always follows.
+        /// With no current word the queue is empty and RorgetWord would throw, so nothing is
+        /// forgotten; otherwise the word goes back in the queue, so another word always follows.
         /// </summary>
         private void ForgetWordButton_Click(object sender, RoutedEventArgs e)
         {
