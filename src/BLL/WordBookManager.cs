@@ -105,7 +105,7 @@ namespace EbbinghausWord.BLL
         /// A forgotten word leaves the book, resets to level 0 and goes to the back of the queue,
         /// so it comes round again in this session.
         /// </summary>
-        public static WordEntity RorgetWord()
+        public static WordEntity ForgetWord()
         {
             // Throws if the queue is empty, since Dequeue then returns null and a property is set
             // on it.

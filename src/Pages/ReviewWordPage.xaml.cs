@@ -48,7 +48,7 @@ namespace EbbinghausWord.Pages
         }
 
         /// <summary>
-        /// With no current word the queue is empty and RorgetWord would throw, so nothing is
+        /// With no current word the queue is empty and ForgetWord would throw, so nothing is
         /// forgotten; otherwise the word goes back in the queue, so another word always follows.
         /// </summary>
         private void ForgetWordButton_Click(object sender, RoutedEventArgs e)
@@ -58,7 +58,7 @@ namespace EbbinghausWord.Pages
                 MessageBox.Show("当前没有需要记忆的单词");
                 return;
             }
-            _currentWord = WordBookManager.RorgetWord();
+            _currentWord = WordBookManager.ForgetWord();
             ShowWord();
         }
 
