@@ -13,11 +13,11 @@ namespace EbbinghausWord.BLL
     /// </summary>
     public static class StoreManager
     {
-        private static readonly IsolatedStorageFile _solatedStorageFile;
+        private static readonly IsolatedStorageFile _isolatedStorageFile;
 
         static StoreManager()
         {
-            _solatedStorageFile = IsolatedStorageFile.GetUserStoreForApplication();
+            _isolatedStorageFile = IsolatedStorageFile.GetUserStoreForApplication();
         }
         public static void SaveUserWordbook()
         {
@@ -26,17 +26,17 @@ namespace EbbinghausWord.BLL
 
         public static bool IsFileExist(string fileName)
         {
-            return _solatedStorageFile.FileExists(fileName);
+            return _isolatedStorageFile.FileExists(fileName);
         }
 
         public static void DeleteFile(string fileName)
         {
-            _solatedStorageFile.DeleteFile(fileName);
+            _isolatedStorageFile.DeleteFile(fileName);
         }
 
         public static DateTimeOffset GetFileLastWriteTime(string fileName)
         {
-            return _solatedStorageFile.GetLastWriteTime(fileName);
+            return _isolatedStorageFile.GetLastWriteTime(fileName);
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace EbbinghausWord.BLL
         /// </summary>
         public static void SaveUserWordBookFile<T>(this IEnumerable<T> collection, string fileName)
         {
-            var fileStream = _solatedStorageFile.OpenFile(fileName, FileMode.Create, FileAccess.ReadWrite);
+            var fileStream = _isolatedStorageFile.OpenFile(fileName, FileMode.Create, FileAccess.ReadWrite);
 
             var sr = new StreamWriter(fileStream);
             StringBuilder sb = new StringBuilder();
@@ -60,7 +60,7 @@ namespace EbbinghausWord.BLL
         public static List<WordEntity> OpenFile(string fileName)
         {
             // OpenOrCreate means a missing file yields an empty list instead of throwing.
-            var fileStream = _solatedStorageFile.OpenFile(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+            var fileStream = _isolatedStorageFile.OpenFile(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
 
             var sr = new StreamReader(fileStream);
 
