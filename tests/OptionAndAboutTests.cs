@@ -4,7 +4,7 @@ using Xunit;
 namespace EbbinghausWord.Tests
 {
     /// <summary>
-    /// Jobs 4 and 5 through the app bar's menu on the phone stand-in.
+    /// The options and about pages, opened through the app bar's menu on the phone stand-in.
     /// </summary>
     public class OptionAndAboutTests : CleanStore
     {

@@ -8,8 +8,9 @@ using Xunit;
 namespace EbbinghausWord.Tests
 {
     /// <summary>
-    /// Jobs 6 and 7, each page opened by its URI on a word book where five words are in the book:
-    /// aberrant due for review, abeyance at the last level, the others learning.
+    /// The score and study achievement pages, each opened by its URI on a word book where five
+    /// words are in the book: aberrant due for review, abeyance at the last level, the others
+    /// learning.
     /// </summary>
     public class ScoreAndAchievementTests : CleanStore
     {

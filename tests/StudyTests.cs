@@ -9,7 +9,8 @@ using Xunit;
 namespace EbbinghausWord.Tests
 {
     /// <summary>
-    /// Jobs 1, 2, 3 and 10 through App and its pages on the phone stand-in.
+    /// Launch, study, keeping progress and the failure handlers, through App and its pages on the
+    /// phone stand-in.
     /// </summary>
     public class StudyTests : CleanStore
     {

@@ -16,7 +16,7 @@ using Xunit;
 namespace EbbinghausWord.Tests
 {
     /// <summary>
-    /// Jobs 8 and 9, called as their callers would, and the converters.
+    /// VoiceManager and Tools, called as their callers would, and the converters.
     /// </summary>
     public class VoiceAndToolsTests : CleanStore
     {
