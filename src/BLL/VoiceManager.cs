@@ -67,7 +67,7 @@ namespace EbbinghausWord.BLL
                     english);
             }
             // 无网络情况下异常
-            catch (Exception ex)
+            catch (Exception)
             {
                 // 抛出事件 获取语音失败
                 this.OnGetVoiceFailed(english);
@@ -164,7 +164,7 @@ namespace EbbinghausWord.BLL
 
                 this.OnGetVoice(english);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
                 this.OnGetVoiceFailed(english);
